@@ -98,9 +98,10 @@ public static class Scene
         }
         else if (words[0] == "drag")
         {
-            data.pointerDrag = (Handler<IBeginDragHandler>(target) as Component)?.gameObject;
+            var dragged = Handler<IBeginDragHandler>(target);
+            data.pointerDrag = (dragged as Component)?.gameObject;
             data.position = drop.transform.position;
-            Handler<IBeginDragHandler>(target)?.OnBeginDrag(data);
+            dragged?.OnBeginDrag(data);
             Handler<IDragHandler>(target)?.OnDrag(data);
             Handler<IDropHandler>(drop)?.OnDrop(data);
             Handler<IEndDragHandler>(target)?.OnEndDrag(data);
