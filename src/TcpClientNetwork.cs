@@ -17,7 +17,8 @@ public class TcpClientNetwork
     /// </summary>
     public static async void StartClient(string ipAddress, int port)
     {
-        if(NetworkManager.instance.isConnecting)
+        // A client that is still set is connecting or connected.
+        if(NetworkManager.instance.isConnecting || client != null)
         {
             Debug.LogWarning("既に接続中です");
             return;
@@ -25,7 +26,8 @@ public class TcpClientNetwork
         try
         {
             // サーバーに接続
-            client = new TcpClient(ipAddress, port);
+            client = new TcpClient();
+            await client.ConnectAsync(ipAddress, port);
             NetworkManager.instance.ConnectionComplete();
             stream = client.GetStream();
             // Set only after the stream exists, so WriteAsync never reaches a null stream.
@@ -34,6 +36,9 @@ public class TcpClientNetwork
             // A single read can hold part of a message or several messages; Receive gets whatever
             // arrived.
             byte[] buffer = new byte[1024];
+            // The decoder keeps a character split between two reads for the next one.
+            var decoder = Encoding.UTF8.GetDecoder();
+            char[] chars = new char[Encoding.UTF8.GetMaxCharCount(buffer.Length)];
             int bytesRead;
             string receivedData;
             do
@@ -42,11 +47,9 @@ public class TcpClientNetwork
                 bytesRead = await stream.ReadAsync(buffer, 0, buffer.Length);
                 // Zero bytes means the peer closed the connection.
                 if (bytesRead == 0) break;
-                receivedData = Encoding.UTF8.GetString(buffer, 0, bytesRead);
+                receivedData = new string(chars, 0, decoder.GetChars(buffer, 0, bytesRead, chars, 0));
                 NetworkManager.instance.Receive(receivedData);
             } while (receivedData != "Disconnect");
-            // 通信を終了
-            client.Close();
         }
         catch (SocketException e)
         {
@@ -58,7 +61,9 @@ public class TcpClientNetwork
             // その他の例外が発生した場合、エラーメッセージを表示
             Debug.Log($"Exception: {e.Message}");
         }
-        // Reset on every exit path, normal or failed, so a new connection can start.
+        // 通信を終了, and reset on every exit path, normal or failed, so a new connection can start.
+        client?.Close();
+        client = null;
         NetworkManager.instance.isConnecting = false;
     }
 

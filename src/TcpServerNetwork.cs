@@ -18,7 +18,8 @@ public class TcpServerNetwork
     /// </summary>
     public static async void StartServer(IPAddress ipAddress, int port)
     {
-        if(NetworkManager.instance.isConnecting)
+        // A listener that is still set is waiting for a client or in a session.
+        if(NetworkManager.instance.isConnecting || listener != null)
         {
             Debug.LogWarning("既に接続中です");
             return;
@@ -38,6 +39,9 @@ public class TcpServerNetwork
 
             // クライアントからのデータ受け取り
             byte[] buffer = new byte[1024];
+            // The decoder keeps a character split between two reads for the next one.
+            var decoder = Encoding.UTF8.GetDecoder();
+            char[] chars = new char[Encoding.UTF8.GetMaxCharCount(buffer.Length)];
             int bytesRead;
             string receivedData;
             do
@@ -45,12 +49,9 @@ public class TcpServerNetwork
                 bytesRead = await stream.ReadAsync(buffer, 0, buffer.Length);
                 // Zero bytes means the client closed the connection.
                 if (bytesRead == 0) break;
-                receivedData = Encoding.UTF8.GetString(buffer, 0, bytesRead);
+                receivedData = new string(chars, 0, decoder.GetChars(buffer, 0, bytesRead, chars, 0));
                 NetworkManager.instance.Receive(receivedData);
             } while (receivedData != "Disconnect");
-            // 通信を終了
-            client.Close();
-            listener.Stop();
         }
         catch (SocketException e)
         {
@@ -62,7 +63,10 @@ public class TcpServerNetwork
             // その他の例外が発生した場合、エラーメッセージを表示
             Debug.Log($"Exception: {e.Message}");
         }
-        // Reset however the session ends. After an exception the listener may still be running.
+        // 通信を終了: however the session ends, so the port is free for the next one.
+        client?.Close();
+        listener?.Stop();
+        listener = null;
         NetworkManager.instance.isConnecting = false;
     }
 

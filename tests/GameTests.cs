@@ -176,15 +176,23 @@ public class GameTests
     public void HostAndJoinExchangeTextUntilDisconnect()
     {
         NewGame();
+        // A second press while waiting is refused, and a reset by the joining side frees the port.
+        Scene.Handle("click HostButton");
         Scene.Handle("click HostButton");
         Scene.Handle("click JoinButton");
         Until(() => TcpServerNetwork.GetTcpClient() != null && NetworkManager.instance.isConnecting);
+        TcpClientNetwork.GetTcpClient().Client.Close(0);
+        Until(() => !NetworkManager.instance.isConnecting);
+        FrameLoop.Run(10);
+        Scene.Handle("click HostButton");
+        Scene.Handle("click JoinButton");
+        Until(() => TcpServerNetwork.GetTcpClient().Connected && NetworkManager.instance.isConnecting);
         Assert.Equal("対戦相手と接続しました", TextOf("HeaderMessage"));
         TcpServerNetwork.WriteAsync("よろしく");
         Until(() => TextOf("FooterMessage") == "よろしく");
         TcpClientNetwork.WriteAsync("こちらこそ");
         Until(() => TextOf("FooterMessage") == "こちらこそ");
         TcpClientNetwork.WriteAsync("Disconnect");
-        Until(() => !TcpServerNetwork.GetTcpClient().Connected && !TcpClientNetwork.GetTcpClient().Connected && !NetworkManager.instance.isConnecting);
+        Until(() => !TcpServerNetwork.GetTcpClient().Connected && TcpClientNetwork.GetTcpClient() == null && !NetworkManager.instance.isConnecting);
     }
 }
