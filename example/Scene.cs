@@ -83,9 +83,9 @@ public static class Scene
         }
         if (words[0] == "send")
         {
-            // Stands in for the match code that writes: the text goes to the peer of this copy's side.
+            // Stands in for the match code that writes: the client is set only while this copy joins.
             var text = line.Trim().Substring(5);
-            if (TcpServerNetwork.GetTcpClient() != null) TcpServerNetwork.WriteAsync(text); else TcpClientNetwork.WriteAsync(text);
+            if (TcpClientNetwork.GetTcpClient() != null) TcpClientNetwork.WriteAsync(text); else TcpServerNetwork.WriteAsync(text);
             FrameLoop.Run(1);
             return;
         }
