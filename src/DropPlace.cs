@@ -12,7 +12,7 @@ public class DropPlace : MonoBehaviour, IDropHandler
         CardMovement cardMovement=eventData.pointerDrag.GetComponent<CardMovement>();
         if(cardMovement != null)
         {
-            cardMovement.GetComponent<CardMovement>().defaultParent = transform;
+            cardMovement.defaultParent = transform;
         }
     }
 }
