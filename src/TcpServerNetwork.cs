@@ -30,7 +30,7 @@ public class TcpServerNetwork
             listener = new TcpListener(ipAddress, port);
             listener.Start();
 
-            // クライアントの接続を待待機
+            // クライアントの接続を待機
             client = await listener.AcceptTcpClientAsync();
             NetworkManager.instance.ConnectionComplete();
             stream = client.GetStream();
